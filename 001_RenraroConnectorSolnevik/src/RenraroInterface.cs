@@ -6,6 +6,7 @@ using System.Threading;
 using System.Xml.Linq;
 using System.Xml.XPath;
 using System.IO.Compression;
+using Solnevik.Commerce.Renraro;
 
 namespace Renraro.Connector.Solnevik
 {

@@ -14,7 +14,7 @@ namespace Solnevik.Commerce.Renraro
 	/// </summary>
 	[DisplayName("Renraro connection")]
 	[ConfigurationKey("RenraroConnection")]
-	public class RenraroConnectionConfiguration : ExtensionConfiguration, IConnectorConfigurationSCC
+	public class RenraroConnectionConfiguration : ExtensionConfiguration, IConnectorConfiguration
 	{
 		[Display(Name = "Configuration_WebServiceUrl", Description = "Configuration_WebServiceUrl_Description")]
 		public string WebServiceUrl { get; set; }
@@ -57,6 +57,16 @@ namespace Solnevik.Commerce.Renraro
 
 		[Display(Name = "Configuration_TestConnectionMode", Description = "Configuration_TestConnectionMode_Description")]
 		public TestConnectionMode TestConnectionMode { get; set; } = TestConnectionMode.TestConnectionBasedOnSales;
+
+		[Display(Name = "Configuration_ImageCacheEnabled", Description = "Configuration_ImageCacheEnabled_Description")]
+		[UIHint("OnOff")]
+		public bool ImageCacheEnabled { get; set; }
+
+		/// <summary>
+		/// Hours since the image was last sent; 0 means no expiry.
+		/// </summary>
+		[Display(Name = "Configuration_ImageCacheLifeTime", Description = "Configuration_ImageCacheLifeTime_Description")]
+		public int ImageCacheLifeTime { get; set; } = 15;
 
 		/// <summary>
 		/// Read-only so it only shows; each read calls RenraroInterface with the current URL and
