@@ -12,6 +12,7 @@ namespace Solnevik.Extensions
 	public class SolnevikApi
 	{
 		private readonly string dataFolder;
+		private readonly object logLock = new object();
 
 		public SolnevikApi(string dataFolder, string websiteId)
 		{
@@ -31,7 +32,7 @@ namespace Solnevik.Extensions
 
 		public void Log(string message)
 		{
-			lock (dataFolder)
+			lock (logLock)
 			{
 				File.AppendAllText(Path.Combine(dataFolder, "log.txt"), message + Environment.NewLine);
 			}

@@ -75,6 +75,8 @@ namespace RenraroAddOn.Tests
 			Assert.Equal(new[] { "Id", "Title", "Price", "Description", "ProductNumber", "Net Weight", "LaunchDate", "Colors", "Source" }, productFields.Select(f => f.Element("Name").Value));
 			Assert.Equal("Number", productFields.Single(f => f.Element("Name").Value == "Net Weight").Element("Type").Value);
 			Assert.Equal(platform.Erp.Execute("GetEntityFields", new[] { new XElement("Table", "Customer") }).ToString(), customerFields.ToString());
+			var withImageUrls = renraro.LicensedPlatform(c => c.AddImageUrlsAsFieldsOnProduct = true).Execute("GetEntityFields", new XElement("Table", "Product"));
+			Assert.Equal("String", withImageUrls.XPathSelectElement("/Response/Result/Field[Name='Images']/Type").Value);
 		}
 
 		[Fact]
