@@ -12,6 +12,19 @@ namespace Renraro.Connector.Solnevik
     }
 
     /// <summary>
+    /// Carries the request info built from the Solnevik call's parameters.
+    /// </summary>
+    public abstract class RequestInfoCommerceParameters : CommerceParameters
+    {
+        public XDocument RequestInfo { get; private set; }
+
+        protected RequestInfoCommerceParameters(XDocument requestInfo)
+        {
+            RequestInfo = requestInfo;
+        }
+    }
+
+    /// <summary>
     /// Two documents, each with the method that made it, for a merge stylesheet.
     /// </summary>
     public class MergeUsingTwoSourceFiles : CommerceParameters
@@ -30,23 +43,17 @@ namespace Renraro.Connector.Solnevik
         }
     }
 
-    public class GetProductImageFileCommerceParameters : CommerceParameters
+    public class GetProductImageFileCommerceParameters : RequestInfoCommerceParameters
     {
-        public XDocument RequestInfo { get; private set; }
-
-        public GetProductImageFileCommerceParameters(XDocument requestInfo)
+        public GetProductImageFileCommerceParameters(XDocument requestInfo) : base(requestInfo)
         {
-            RequestInfo = requestInfo;
         }
     }
 
-    public class GetAttachmentFileCommerceParameters : CommerceParameters
+    public class GetAttachmentFileCommerceParameters : RequestInfoCommerceParameters
     {
-        public XDocument RequestInfo { get; private set; }
-
-        public GetAttachmentFileCommerceParameters(XDocument requestInfo)
+        public GetAttachmentFileCommerceParameters(XDocument requestInfo) : base(requestInfo)
         {
-            RequestInfo = requestInfo;
         }
     }
 
@@ -70,15 +77,13 @@ namespace Renraro.Connector.Solnevik
         }
     }
 
-    public class GetRenraroImageCacheFileCommerceParameters : CommerceParameters
+    public class GetRenraroImageCacheFileCommerceParameters : RequestInfoCommerceParameters
     {
         public ISolnevikFileSystem SolnevikFileSystem { get; private set; }
-        public XDocument RequestInfo { get; private set; }
 
-        public GetRenraroImageCacheFileCommerceParameters(ISolnevikFileSystem solnevikFileSystem, XDocument requestInfo)
+        public GetRenraroImageCacheFileCommerceParameters(ISolnevikFileSystem solnevikFileSystem, XDocument requestInfo) : base(requestInfo)
         {
             SolnevikFileSystem = solnevikFileSystem;
-            RequestInfo = requestInfo;
         }
     }
 }
