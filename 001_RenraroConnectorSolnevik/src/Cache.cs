@@ -70,27 +70,33 @@ namespace Renraro.Connector.Solnevik
             }
         }
 
-        /// <summary>
-        /// Reads without taking the lock, so it can run during a concurrent update.
-        /// </summary>
         public List<string> GetChannelsFromMappings()
         {
-            return ecMappings.GetChannels();
+            using (locker.Read())
+            {
+                return ecMappings.GetChannels();
+            }
         }
 
         public List<string> GetChannelsFromSettings()
         {
-            return ecSettings.GetChannels();
+            using (locker.Read())
+            {
+                return ecSettings.GetChannels();
+            }
         }
 
         /// <summary>
-        /// Clears mappings and settings without the write lock; a reader may see one cleared and
-        /// the other not. The image record and shop settings are kept.
+        /// Clears mappings and settings inside one write lock, so readers never see one cleared
+        /// without the other. The image record and shop settings are kept.
         /// </summary>
         public void ClearForAllChannels()
         {
-            ecMappings.Clear();
-            ecSettings.Clear();
+            using (locker.Write())
+            {
+                ecMappings.Clear();
+                ecSettings.Clear();
+            }
         }
 
         /// <summary>
