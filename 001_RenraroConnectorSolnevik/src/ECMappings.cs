@@ -18,6 +18,16 @@ namespace Renraro.Connector.Solnevik
 
         public void AddOrUpdateChannel(string channelName, XDocument ecConfigurationDocument)
         {
+            // Get channel definition element in Configuration.xml
+            // Example: <Channel name="ChannelName">
+            XElement xeChannel = ecConfigurationDocument.XPathSelectElements("/Response/Result/Channel").FirstOrDefault(c => (string)c.Attribute("name") == channelName);
+            // A document without the channel is refused before anything is changed, so the
+            // channel keeps its previous mappings.
+            if (xeChannel == null)
+            {
+                throw new ConnectorBaseException($"Channel {channelName} not found during initialization of ECMappings");
+            }
+
             if (!channelDictionary.ContainsKey(channelName))
             {
                 channelDictionary.Add(channelName, new Dictionary<ECEntity, List<ECMapping>>());
@@ -27,10 +37,6 @@ namespace Renraro.Connector.Solnevik
                 // Reloading a channel replaces all of its mappings, so no stale entries survive.
                 channelDictionary[channelName].Clear();
             }
-            // Get channel definition element in Configuration.xml
-            // Example: <Channel name="ChannelName">
-            XElement xeChannel = ecConfigurationDocument.XPathSelectElements("/Response/Result/Channel").FirstOrDefault(c => (string)c.Attribute("name") == channelName);
-
             Dictionary<ECEntity, List<ECMapping>> entityDictionary = channelDictionary[channelName];
             // Every entity except Unknown gets a list, which may be empty. GetMappings can
             // therefore index any known entity without a missing-key error.

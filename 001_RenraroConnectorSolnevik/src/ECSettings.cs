@@ -15,6 +15,16 @@ namespace Renraro.Connector.Solnevik
 
         public void AddOrUpdateChannel(string channelName, XDocument ecConfigurationDocument)
         {
+            // Get channel definition element in Configuration.xml
+            // Example: <Channel name="ChannelName">
+            XElement xeChannel = ecConfigurationDocument.XPathSelectElements("/Response/Result/Channel").FirstOrDefault(c => (string)c.Attribute("name") == channelName);
+            // A document without the channel is refused before anything is changed, so the
+            // channel keeps its previous settings.
+            if (xeChannel == null)
+            {
+                throw new ConnectorBaseException($"Channel {channelName} not found during initialization of ECSettings");
+            }
+
             if (!channelDictionary.ContainsKey(channelName))
             {
                 channelDictionary.Add(channelName, new Dictionary<string, ECSetting>());
@@ -24,13 +34,7 @@ namespace Renraro.Connector.Solnevik
                 // Reloading a channel replaces all of its settings.
                 channelDictionary[channelName].Clear();
             }
-            // Get channel definition element in Configuration.xml
-            // Example: <Channel name="ChannelName">
-            XElement xeChannel = ecConfigurationDocument.XPathSelectElements("/Response/Result/Channel").FirstOrDefault(c => (string)c.Attribute("name") == channelName);
-
-
             Dictionary<string, ECSetting> settingDictionary = channelDictionary[channelName];
-            // A channel missing from the document leaves xeChannel null, and this line throws.
             foreach (XElement xeSetting in xeChannel.XPathSelectElements("Settings/Setting"))
             {
                 string name = xeSetting.GetChildAsStringDefault("Name", string.Empty);

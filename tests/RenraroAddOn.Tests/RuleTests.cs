@@ -35,6 +35,21 @@ namespace RenraroAddOn.Tests
 		}
 
 		[Fact]
+		public void AConfigurationWithoutTheChannelIsRefusedAndTheChannelKeepsItsMappingsAndSettings()
+		{
+			var mappings = new ECMappings();
+			var settings = new ECSettings();
+			mappings.AddOrUpdateChannel("Shop1", configuration("<Setting><Name>ImageWidth</Name><Value>300</Value></Setting>", "<Mapping><From>ItemNo</From><To>Id</To><OutputKind>KeyField</OutputKind><ExpressionType>FeatureName</ExpressionType></Mapping>"));
+			settings.AddOrUpdateChannel("Shop1", configuration("<Setting><Name>ImageWidth</Name><Value>300</Value></Setting>", ""));
+			var otherChannel = XDocument.Parse("<Response><Result><Channel name='Print'/></Result></Response>");
+
+			Assert.Throws<ConnectorBaseException>(() => mappings.AddOrUpdateChannel("Shop1", otherChannel));
+			Assert.Throws<ConnectorBaseException>(() => settings.AddOrUpdateChannel("Shop1", otherChannel));
+			Assert.Equal("Id", mappings.GetMappings("Shop1", ECEntity.Product, m => m.IsKeyField).Single().To);
+			Assert.Equal(300, settings.GetSettingValueAsInt("Shop1", ECSettingName.ImageWidth, 1024));
+		}
+
+		[Fact]
 		public void ECSettingsFallBackToTheDefaultForAnUnparsableNumber()
 		{
 			var settings = new ECSettings();
