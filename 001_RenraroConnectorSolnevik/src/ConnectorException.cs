@@ -36,6 +36,8 @@ namespace Renraro.Connector.Solnevik
         public ConnectorException(string channelName, CommerceMethod commerceMethod, string message)
             : base(buildMessage(channelName, commerceMethod, message))
         {
+            ChannelName = channelName;
+            this.commerceMethod = commerceMethod;
         }
 
         /// <summary>
@@ -48,6 +50,8 @@ namespace Renraro.Connector.Solnevik
         public ConnectorException(string channelName, CommerceMethod commerceMethod, string message, System.Exception innerException)
             : base(buildMessage(channelName, commerceMethod, message), innerException)
         {
+            ChannelName = channelName;
+            this.commerceMethod = commerceMethod;
         }
 
     }

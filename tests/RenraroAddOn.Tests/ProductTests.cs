@@ -130,7 +130,9 @@ namespace RenraroAddOn.Tests
 		{
 			using var renraro = new TestRenraro(c => c.Descendants("Mapping").Where(m => (string)m.Element("OutputKind") == "KeyField").Remove());
 
-			Assert.Throws<ConnectorException>(() => renraro.LicensedPlatform().ProductsUpdate.GetNextUpdatedProductIds("", new DateTime(2026, 1, 1), new DateTime(2026, 12, 31)));
+			var exception = Assert.Throws<ConnectorException>(() => renraro.LicensedPlatform().ProductsUpdate.GetNextUpdatedProductIds("", new DateTime(2026, 1, 1), new DateTime(2026, 12, 31)));
+			Assert.Equal("Shop1", exception.ChannelName);
+			Assert.Equal(CommerceMethod.GetNextUpdatedProductIds, exception.commerceMethod);
 		}
 
 		[Fact]
