@@ -39,8 +39,11 @@ namespace Renraro.Connector.Solnevik
 
                 // A resource that is not well-formed XML throws here, so the constructor fails as
                 // a whole.
-                XDocument xd = XDocument.Load(assembly.GetManifestResourceStream(resourceFileName));
-                callPerFileRead(onlyFileNameFromPath, xd);
+                using (var stream = assembly.GetManifestResourceStream(resourceFileName))
+                {
+                    XDocument xd = XDocument.Load(stream);
+                    callPerFileRead(onlyFileNameFromPath, xd);
+                }
             }
         }
 
