@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Xml.Linq;
 using System;
+using System.Globalization;
 using System.Linq;
 
 namespace Renraro.Connector.Solnevik
@@ -174,7 +175,7 @@ namespace Renraro.Connector.Solnevik
             {
                 // Dates use the connector's invariant format, so the request text does not depend
                 // on the current culture.
-                parameters.Add(new ECApiParameter(parameterName, dateTime.Value.ToString(ConnectorConstants.RenraroInvariantDateTimeFormat)));
+                parameters.Add(new ECApiParameter(parameterName, dateTime.Value.ToString(ConnectorConstants.RenraroInvariantDateTimeFormat, CultureInfo.InvariantCulture)));
             }
         }
     }

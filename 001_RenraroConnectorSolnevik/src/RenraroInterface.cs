@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -411,8 +412,8 @@ namespace Renraro.Connector.Solnevik
                 var requestInfo = new List<XElement>
                 {
                     new XElement("LastProcessedId", lastProcessedId),
-                    new XElement("ModifiedAfter", modifiedAfter.ToString(ConnectorConstants.RenraroInvariantDateTimeFormat)),
-                    new XElement("ModifiedBefore", modifiedBefore.ToString(ConnectorConstants.RenraroInvariantDateTimeFormat))
+                    new XElement("ModifiedAfter", modifiedAfter.ToString(ConnectorConstants.RenraroInvariantDateTimeFormat, CultureInfo.InvariantCulture)),
+                    new XElement("ModifiedBefore", modifiedBefore.ToString(ConnectorConstants.RenraroInvariantDateTimeFormat, CultureInfo.InvariantCulture))
                 };
                 buildAndLogRequestInfo(channelName, commerceMethod, solnevikFileSystem, requestInfo);
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using System.Xml.XPath;
@@ -123,6 +124,17 @@ namespace RenraroAddOn.Tests
 
 			Assert.Equal(new[] { "P1", "P2", "P4" }, productsUpdate.GetNextUpdatedProductIds("", new DateTime(2026, 11, 1), new DateTime(2026, 11, 10, 10, 30, 0)));
 			Assert.Equal(new[] { "P4" }, productsUpdate.GetNextUpdatedProductIds("P2", new DateTime(2026, 11, 1), new DateTime(2026, 11, 30)));
+
+			var culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("da-DK");
+			try
+			{
+				Assert.Equal(new[] { "P4" }, productsUpdate.GetNextUpdatedProductIds("P2", new DateTime(2026, 11, 1), new DateTime(2026, 11, 30)));
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
 		}
 
 		[Fact]
