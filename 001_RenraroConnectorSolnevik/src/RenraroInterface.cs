@@ -15,6 +15,7 @@ namespace Renraro.Connector.Solnevik
     {
         private readonly List<string> channelsInitialized = new List<string>();
         private bool initializing;
+        private readonly object channelsInitializedLock = new object();
         private readonly object imageCacheInitializeLock = new object();
         private bool imageCacheInitialized;
         private readonly object imageCachePersistLock = new object();
@@ -605,91 +606,96 @@ namespace Renraro.Connector.Solnevik
 
         private void refreshConfigurationIfNeeded(CommerceMethod commerceMethod, ISolnevikFileSystem solnevikFileSystem, string channelName)
         {
-            // Re-entry guard: refreshConfigurationIfNeeded sets this flag before calling
-            // updateVersionOfECApi, refreshECApiConfiguration and getConfiguration, which all call
-            // back into this method.
-            if (initializing)
+            // One thread at a time: another request waits here until the channel is
+            // initialized, instead of passing the re-entry guard below while it is set.
+            lock (channelsInitializedLock)
             {
-                return;
-            }
-
-            // A null, empty or all-channels id skips the refresh. Only the methods listed in
-            // CommerceMethodsThatMayUseAllChannelsDesignator may arrive without a real WebsiteId;
-            // any other method throws here.
-            if (channelName == ConnectorConstants.AllChannelsDesignator || string.IsNullOrEmpty(channelName))
-            {
-                if (ConnectorConstants.CommerceMethodsThatMayUseAllChannelsDesignator.Contains(commerceMethod) == false)
+                // Re-entry guard: refreshConfigurationIfNeeded sets this flag before calling
+                // updateVersionOfECApi, refreshECApiConfiguration and getConfiguration, which all call
+                // back into this method.
+                if (initializing)
                 {
-                    throw new Exception($"CommerceMethod {commerceMethod} must have a WebsiteId supplied (got: '{channelName ?? "(null)"}')");
+                    return;
                 }
 
-                return;
-            }
-
-            // Get the reasons to refresh the ECApi configuration
-            var reasons = getReasonsToRefreshECApi(commerceMethod);
-            var reasonsString = string.Join(", ", reasons);
-            var channelAlreadyInitialized = channelsInitialized.Contains(channelName);
-            // A refresh runs the first time a channel is seen, or whenever
-            // getReasonsToRefreshECApi returns a reason. Otherwise the cached configuration for
-            // the channel is reused.
-            var needsUpdate = channelAlreadyInitialized == false || reasons.Count > 0;
-            if (needsUpdate == false)
-            {
-                return;
-            }
-
-            using (profile($"Getting Connector configuration for WebsiteId {channelName} " +
-                           $"(reason: {(channelAlreadyInitialized == false ? "Channel not initialized" : reasonsString)})"))
-            {
-                // While this flag is set, every nested call to this method returns at once, so the
-                // calls below can fetch the version, refresh and read configuration without
-                // recursing back into this refresh. The finally block clears it even when a step
-                // throws.
-                initializing = true;
-                try
+                // A null, empty or all-channels id skips the refresh. Only the methods listed in
+                // CommerceMethodsThatMayUseAllChannelsDesignator may arrive without a real WebsiteId;
+                // any other method throws here.
+                if (channelName == ConnectorConstants.AllChannelsDesignator || string.IsNullOrEmpty(channelName))
                 {
-                    // The version is fetched only once per instance, because ECApiVersion stays
-                    // set after the first success. It runs before the channel configuration is
-                    // read.
-                    updateVersionOfECApi(CommerceMethod.GetVersion, solnevikFileSystem);
-                    if (reasons.Count > 0)
+                    if (ConnectorConstants.CommerceMethodsThatMayUseAllChannelsDesignator.Contains(commerceMethod) == false)
                     {
-                        using (profile($"Refreshing ECommerce API for channel {channelName} (reasons: {reasonsString})"))
-                        {
-                            refreshECApiConfiguration(CommerceMethod.RefreshECApiConfiguration, solnevikFileSystem, channelName);
-                        }
+                        throw new Exception($"CommerceMethod {commerceMethod} must have a WebsiteId supplied (got: '{channelName ?? "(null)"}')");
                     }
 
-                    using (profile("Getting configuration from ECommerce API and update internal cache"))
-                    {
-                        var configurationFromECApi = getConfiguration(CommerceMethod.GetConfiguration, solnevikFileSystem, new List<XElement>
-                    {
-                        new XElement("WebsiteId", channelName)
-                    });
-                        // The channel name is concatenated into the XPath unescaped. The request
-                        // fails with the exception below if the configuration holds no Channel
-                        // element with exactly this name.
-                        var channelElement = configurationFromECApi.XPathSelectElement("/Response/Result/Channel[@name='" + channelName + "']");
-                        if (channelElement == null)
-                        {
-                            throw new ConnectorBaseException($"No channel named {channelName} marked with ECommerceSystem '{ECommerceSystem.Solnevik}' found in Renraro.");
-                        }
-                        // The cache is updated only after the channel element has been checked, so
-                        // a failed lookup leaves the previous configuration in place.
-                        Cache.AddOrUpdateChannelDependentElement(CacheItemType.GetConfiguration, channelName, configurationFromECApi);
-                    }
-
-                    // The channel is marked as initialized only after every step above succeeded.
-                    // A failure therefore causes a retry on the next call.
-                    if (channelsInitialized.Contains(channelName) == false)
-                    {
-                        channelsInitialized.Add(channelName);
-                    }
+                    return;
                 }
-                finally
+
+                // Get the reasons to refresh the ECApi configuration
+                var reasons = getReasonsToRefreshECApi(commerceMethod);
+                var reasonsString = string.Join(", ", reasons);
+                var channelAlreadyInitialized = channelsInitialized.Contains(channelName);
+                // A refresh runs the first time a channel is seen, or whenever
+                // getReasonsToRefreshECApi returns a reason. Otherwise the cached configuration for
+                // the channel is reused.
+                var needsUpdate = channelAlreadyInitialized == false || reasons.Count > 0;
+                if (needsUpdate == false)
                 {
-                    initializing = false;
+                    return;
+                }
+
+                using (profile($"Getting Connector configuration for WebsiteId {channelName} " +
+                               $"(reason: {(channelAlreadyInitialized == false ? "Channel not initialized" : reasonsString)})"))
+                {
+                    // While this flag is set, every nested call to this method returns at once, so the
+                    // calls below can fetch the version, refresh and read configuration without
+                    // recursing back into this refresh. The finally block clears it even when a step
+                    // throws.
+                    initializing = true;
+                    try
+                    {
+                        // The version is fetched only once per instance, because ECApiVersion stays
+                        // set after the first success. It runs before the channel configuration is
+                        // read.
+                        updateVersionOfECApi(CommerceMethod.GetVersion, solnevikFileSystem);
+                        if (reasons.Count > 0)
+                        {
+                            using (profile($"Refreshing ECommerce API for channel {channelName} (reasons: {reasonsString})"))
+                            {
+                                refreshECApiConfiguration(CommerceMethod.RefreshECApiConfiguration, solnevikFileSystem, channelName);
+                            }
+                        }
+
+                        using (profile("Getting configuration from ECommerce API and update internal cache"))
+                        {
+                            var configurationFromECApi = getConfiguration(CommerceMethod.GetConfiguration, solnevikFileSystem, new List<XElement>
+                        {
+                            new XElement("WebsiteId", channelName)
+                        });
+                            // The channel name is concatenated into the XPath unescaped. The request
+                            // fails with the exception below if the configuration holds no Channel
+                            // element with exactly this name.
+                            var channelElement = configurationFromECApi.XPathSelectElement("/Response/Result/Channel[@name='" + channelName + "']");
+                            if (channelElement == null)
+                            {
+                                throw new ConnectorBaseException($"No channel named {channelName} marked with ECommerceSystem '{ECommerceSystem.Solnevik}' found in Renraro.");
+                            }
+                            // The cache is updated only after the channel element has been checked, so
+                            // a failed lookup leaves the previous configuration in place.
+                            Cache.AddOrUpdateChannelDependentElement(CacheItemType.GetConfiguration, channelName, configurationFromECApi);
+                        }
+
+                        // The channel is marked as initialized only after every step above succeeded.
+                        // A failure therefore causes a retry on the next call.
+                        if (channelsInitialized.Contains(channelName) == false)
+                        {
+                            channelsInitialized.Add(channelName);
+                        }
+                    }
+                    finally
+                    {
+                        initializing = false;
+                    }
                 }
             }
         }
@@ -720,8 +726,11 @@ namespace Renraro.Connector.Solnevik
 
         public void ClearCacheForAllChannels()
         {
-            channelsInitialized.Clear();
-            Cache.ClearForAllChannels();
+            lock (channelsInitializedLock)
+            {
+                channelsInitialized.Clear();
+                Cache.ClearForAllChannels();
+            }
         }
 
         private void doHandleImageCache(ExecuteParameters ep)

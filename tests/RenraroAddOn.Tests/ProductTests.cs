@@ -42,6 +42,19 @@ namespace RenraroAddOn.Tests
 		}
 
 		[Fact]
+		public void GetProductsSentTogetherToANewChannelAllWaitForItsConfiguration()
+		{
+			using var renraro = new TestRenraro();
+			var platform = renraro.LicensedPlatform();
+			platform.Context.RenraroInterface.ClearCacheForAllChannels();
+
+			var answers = Enumerable.Range(0, 8).AsParallel().WithDegreeOfParallelism(8)
+				.Select(_ => platform.Execute("GetProducts", TestRenraro.Ids("P1"), fields("Title"))).ToList();
+
+			Assert.All(answers, answer => Assert.Equal("Oak chair with a curved back", product(answer, "P1").Element("Description").Value));
+		}
+
+		[Fact]
 		public void GetProductsOptionsAndErpAnswersThatAreNotMerged()
 		{
 			using var renraro = new TestRenraro();
