@@ -77,7 +77,7 @@ namespace Renraro.Connector.Solnevik
             var p = createParameterList();
             // Asks GetChannels only for channels whose ECommerceSystem is Solnevik, instead of
             // filtering by channel name.
-            p.Add(new ECApiParameter("ECommerceSystem", "Solnevik"));
+            p.Add(new ECApiParameter("ECommerceSystem", ECommerceSystem.Solnevik.ToString()));
             return buildExecuteMethod(ECommerceApiMethod.GetChannels, p, refreshKind);
         }
 

@@ -229,7 +229,7 @@ namespace Renraro.Connector.Solnevik
             int totalProductCount = 0;
             int totalImageCount = 0;
             int includedChannelCount = 0;
-            foreach (var channelEntry in channelDictionary.Where(c => channelName == "*" || c.Key == channelName))
+            foreach (var channelEntry in channelDictionary.Where(c => channelName == ConnectorConstants.AllChannelsDesignator || c.Key == channelName))
             {
                 includedChannelCount++;
                 // Counts every product in the channel, even when productIdList limits which images
@@ -253,7 +253,7 @@ namespace Renraro.Connector.Solnevik
                             new XComment($"  - Images:   {totalImageCount.ToString().PadLeft(9)}".PadRight(26, ' ')),
                             new XComment(" ======================== "));
 
-            foreach (var channelEntry in channelDictionary.Where(c => channelName == "*" || c.Key == channelName).OrderBy(c => c.Key))
+            foreach (var channelEntry in channelDictionary.Where(c => channelName == ConnectorConstants.AllChannelsDesignator || c.Key == channelName).OrderBy(c => c.Key))
             {
                 var cid = channelEntry.Key;
                 var pd = channelEntry.Value;
@@ -319,7 +319,7 @@ namespace Renraro.Connector.Solnevik
             }
             var doc = XmlBuilder.BuildEmptyResponse();
             var resultEl = doc.XPathSelectElement("/Response/Result");
-            foreach (var channelEntry in channelDictionary.Where(c => channelName == "*" || c.Key == channelName))
+            foreach (var channelEntry in channelDictionary.Where(c => channelName == ConnectorConstants.AllChannelsDesignator || c.Key == channelName))
             {
                 string cid = channelEntry.Key;
                 var channelEl = new XElement("Channel", new XAttribute("name", cid));

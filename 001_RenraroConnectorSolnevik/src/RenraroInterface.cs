@@ -884,7 +884,7 @@ namespace Renraro.Connector.Solnevik
                 {
                     try
                     {
-                        var imageCacheXDocument = Cache.ImageCache_GetCacheContentAsXDocument("*", null, imageCacheConfiguration);
+                        var imageCacheXDocument = Cache.ImageCache_GetCacheContentAsXDocument(ConnectorConstants.AllChannelsDesignator, null, imageCacheConfiguration);
                         solnevikFileSystem.WriteXmlToFile(ConnectorConstants.ImageCacheFileName, imageCacheXDocument);
                         // The timestamp moves only after a successful write. A failed write is
                         // retried on the next request that finds the interval passed.
