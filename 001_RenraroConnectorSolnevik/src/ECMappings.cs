@@ -52,7 +52,7 @@ namespace Renraro.Connector.Solnevik
                         // GetChildAsString.
                         string to = xeMapping.GetChildAsStringDefault("To", string.Empty);
                         string outputKind = xeMapping.GetChildAsStringDefault("OutputKind", string.Empty);
-                        ECOutputKind parsedOutputType = Util.ToEnum<ECOutputKind>(outputKind);
+                        ECOutputKind parsedOutputKind = Util.ToEnum<ECOutputKind>(outputKind);
                         string expressionType = xeMapping.GetChildAsStringDefault("ExpressionType", string.Empty);
                         ECExpressionType parsedExpressionType = Util.ToEnum<ECExpressionType>(expressionType);
                         // An unknown or absent Type falls back to String.
@@ -60,7 +60,7 @@ namespace Renraro.Connector.Solnevik
                         string ecommHelp = xeMapping.GetChildAsStringDefault("ECommerceHelp", string.Empty);
                         // An unrecognised OutputKind or ExpressionType aborts loading. Entities
                         // handled earlier in this call stay filled and later ones stay absent.
-                        if (parsedOutputType == ECOutputKind.Unknown)
+                        if (parsedOutputKind == ECOutputKind.Unknown)
                         {
                             throw new ConnectorBaseException("Outputkind '" + outputKind + "' not recognized during initialization of ECMappings");
                         }
@@ -74,7 +74,7 @@ namespace Renraro.Connector.Solnevik
                                 e,
                                 from,
                                 to,
-                                parsedOutputType,
+                                parsedOutputKind,
                                 parsedExpressionType,
                                 typeSimplified,
                                 ecommHelp)
@@ -95,14 +95,14 @@ namespace Renraro.Connector.Solnevik
         }
         #endregion
 
-        private bool isChannelInitializes(string channelName)
+        private bool isChannelInitialized(string channelName)
         {
             return channelDictionary.ContainsKey(channelName);
         }
 
         private List<ECMapping> getCloneOfECMappings(string channelName, ECEntity entity)
         {
-            if (!isChannelInitializes(channelName))
+            if (!isChannelInitialized(channelName))
             {
                 throw new ConnectorBaseException($"ECMappings not initialized before trying to read mappings for channel {channelName} and entity {entity}.");
             }
