@@ -41,8 +41,7 @@ namespace Renraro.Connector.Solnevik
                 // a whole.
                 using (var stream = assembly.GetManifestResourceStream(resourceFileName))
                 {
-                    XDocument xd = XDocument.Load(stream);
-                    callPerFileRead(onlyFileNameFromPath, xd);
+                    callPerFileRead(onlyFileNameFromPath, XDocument.Load(stream));
                 }
             }
         }

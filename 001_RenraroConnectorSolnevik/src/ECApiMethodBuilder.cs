@@ -33,7 +33,7 @@ namespace Renraro.Connector.Solnevik
 
             */
 
-            XDocument xdocExecuteMethod = new XDocument(
+            return new XDocument(
                 CreateXDeclaration(),
                 new XElement("Execute",
                     new XAttribute("method", eCommerceMethod),
@@ -42,7 +42,6 @@ namespace Renraro.Connector.Solnevik
                     parameters != null && parameters.Count > 0 ? parameters.Select(p => p.AsXElement()) : null
                     )
                 );
-            return xdocExecuteMethod;
         }
 
         public static XDocument BuildGetVersion(List<string> channelNames = null, RefreshKind refreshKind = RefreshKind.DoNotRefresh)

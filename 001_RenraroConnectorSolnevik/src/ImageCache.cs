@@ -255,11 +255,9 @@ namespace Renraro.Connector.Solnevik
 
             foreach (var channelEntry in channelDictionary.Where(c => channelName == ConnectorConstants.AllChannelsDesignator || c.Key == channelName).OrderBy(c => c.Key))
             {
-                var cid = channelEntry.Key;
-                var pd = channelEntry.Value;
-                var productImageEntries = getSortedImageEntryListFromProductDictionary(pd, productIdList);
+                var productImageEntries = getSortedImageEntryListFromProductDictionary(channelEntry.Value, productIdList);
                 resultEl.Add(
-                        new XElement("Channel", new XAttribute("name", cid),
+                        new XElement("Channel", new XAttribute("name", channelEntry.Key),
                             new XElement("Images", productImageEntries.Select(ice => outputImageCacheEntry(ice, OutputDateTime.Yes))
                             )));
             }

@@ -64,95 +64,80 @@ namespace Renraro.Connector.Solnevik
             // is loaded and periodically saved as a side effect of ordinary traffic.
             doHandleImageCache(ep);
 
-            var testConnectionRequest = ep.Operation == CommerceMethod.TestConnection.ToString();
-            if (testConnectionRequest)
+            if (ep.Operation == CommerceMethod.TestConnection.ToString())
             {
                 return testConnection(CommerceMethod.TestConnection, ep, out erpResult);
             }
 
-            var getSettingsRequest = ep.Operation == CommerceMethod.GetSettings.ToString();
-            if (getSettingsRequest)
+            if (ep.Operation == CommerceMethod.GetSettings.ToString())
             {
                 return getSettings(CommerceMethod.GetSettings, ep, out erpResult);
             }
 
             // GetEntityFields is handled here only for the Product table. Other tables fall
             // through and return null.
-            var getEntityFieldsRequest = ep.Operation == CommerceMethod.GetEntityFields.ToString()
-                && ep.Parameters.FirstOrDefault(x => x.Name.LocalName == "Table" && x.Value == ECEntity.Product.ToString()) != null;
-            if (getEntityFieldsRequest)
+            if (ep.Operation == CommerceMethod.GetEntityFields.ToString()
+                && ep.Parameters.FirstOrDefault(x => x.Name.LocalName == "Table" && x.Value == ECEntity.Product.ToString()) != null)
             {
                 return getEntityFields(CommerceMethod.GetEntityFields, ep, out erpResult);
             }
 
-            var getProductsRequest = ep.Operation == CommerceMethod.GetProducts.ToString();
-            if (getProductsRequest)
+            if (ep.Operation == CommerceMethod.GetProducts.ToString())
             {
                 return getProducts(CommerceMethod.GetProducts, ep, out erpResult);
             }
 
-            var getProductImagesRequest = ep.Operation == CommerceMethod.GetProductImages.ToString();
-            if (getProductImagesRequest)
+            if (ep.Operation == CommerceMethod.GetProductImages.ToString())
             {
                 return getProductImages(CommerceMethod.GetProductImages, ep);
             }
 
-            var getProductImageFileRequest = ep.Operation == CommerceMethod.GetProductImageFile.ToString();
-            if (getProductImageFileRequest)
+            if (ep.Operation == CommerceMethod.GetProductImageFile.ToString())
             {
                 return getProductImageFile(CommerceMethod.GetProductImageFile, ep);
             }
 
-            var getAttachmentFileRequest = ep.Operation == CommerceMethod.GetAttachmentFile.ToString();
-            if (getAttachmentFileRequest)
+            if (ep.Operation == CommerceMethod.GetAttachmentFile.ToString())
             {
                 return getAttachmentFile(CommerceMethod.GetAttachmentFile, ep, out erpResult);
             }
 
-            var getProductCategoriesRequest = ep.Operation == CommerceMethod.GetProductCategories.ToString();
-            if (getProductCategoriesRequest)
+            if (ep.Operation == CommerceMethod.GetProductCategories.ToString())
             {
                 return getProductCategories(CommerceMethod.GetProductCategories, ep);
             }
 
-            var getRenraroImageCacheRequest = ep.Operation == CommerceMethod.GetRenraroImageCache.ToString();
-            if (getRenraroImageCacheRequest)
+            if (ep.Operation == CommerceMethod.GetRenraroImageCache.ToString())
             {
                 return getRenraroImageCache(CommerceMethod.GetRenraroImageCache, ep);
             }
 
-            var persistRenraroImageCacheRequest = ep.Operation == CommerceMethod.PersistRenraroImageCache.ToString();
-            if (persistRenraroImageCacheRequest)
+            if (ep.Operation == CommerceMethod.PersistRenraroImageCache.ToString())
             {
                 return persistRenraroImageCache(CommerceMethod.PersistRenraroImageCache, ep);
             }
 
-            var clearRenraroImageCacheRequest = ep.Operation == CommerceMethod.ClearRenraroImageCache.ToString();
-            if (clearRenraroImageCacheRequest)
+            if (ep.Operation == CommerceMethod.ClearRenraroImageCache.ToString())
             {
                 return clearRenraroImageCache(CommerceMethod.ClearRenraroImageCache, ep);
             }
 
-            var getRenraroImageCacheFileRequest = ep.Operation == CommerceMethod.GetRenraroImageCacheFile.ToString();
-            if (getRenraroImageCacheFileRequest)
+            if (ep.Operation == CommerceMethod.GetRenraroImageCacheFile.ToString())
             {
                 return getRenraroImageCacheFile(CommerceMethod.GetRenraroImageCacheFile, ep);
             }
 
-            var refreshECApiConfigurationRequest = ep.Operation == CommerceMethod.RefreshECApiConfiguration.ToString();
-            if (refreshECApiConfigurationRequest)
+            if (ep.Operation == CommerceMethod.RefreshECApiConfiguration.ToString())
             {
                 return refreshECApiConfiguration(CommerceMethod.RefreshECApiConfiguration, ep.SolnevikFileSystem, getWebSiteId(ep.Parameters));
             }
 
-            var getSolnevikStoresRequest = ep.Operation == CommerceMethod.GetSolnevikStores.ToString();
-            if (getSolnevikStoresRequest)
+            if (ep.Operation == CommerceMethod.GetSolnevikStores.ToString())
             {
                 return getSolnevikStores(CommerceMethod.GetSolnevikStores, ep.SolnevikFileSystem);
             }
 
-            var getConfigurationRequest = ep.Operation == CommerceMethod.GetConfiguration.ToString();
-            if (getConfigurationRequest)
+            if (ep.Operation == CommerceMethod.GetConfiguration.ToString())
             {
                 return getConfiguration(CommerceMethod.GetConfiguration, ep.SolnevikFileSystem, ep.Parameters);
             }
@@ -312,17 +297,12 @@ namespace Renraro.Connector.Solnevik
                     case SolnevikSourceSettingValue.None:
                         return XmlBuilder.BuildEmptyResponse();
                     case SolnevikSourceSettingValue.ERP:
-                        {
-                            var erpResult = getErpResult(channelName, commerceMethod, ep);
-                            return erpResult;
-                        }
+                        return getErpResult(channelName, commerceMethod, ep);
                 }
 
                 var parameters = new SolnevikParameters(commerceMethod, ep.Parameters);
                 var renraroFilter = new RenraroFilter(parameters);
-                var result = CommerceData.GetCommerceData(channelName, commerceMethod, ep.SolnevikFileSystem, renraroFilter, null);
-
-                return result;
+                return CommerceData.GetCommerceData(channelName, commerceMethod, ep.SolnevikFileSystem, renraroFilter, null);
             }
         }
 
@@ -467,8 +447,7 @@ namespace Renraro.Connector.Solnevik
                     exception = ex;
                 }
 
-                var persistRenraroImageCacheCommerceParameters = new PersistRenraroImageCacheCommerceParameters(exception);
-                return CommerceData.GetCommerceData(ConnectorConstants.AllChannelsDesignator, commerceMethod, ep.SolnevikFileSystem, null, persistRenraroImageCacheCommerceParameters);
+                return CommerceData.GetCommerceData(ConnectorConstants.AllChannelsDesignator, commerceMethod, ep.SolnevikFileSystem, null, new PersistRenraroImageCacheCommerceParameters(exception));
             }
         }
 
@@ -492,9 +471,7 @@ namespace Renraro.Connector.Solnevik
             {
                 refreshConfigurationIfNeeded(commerceMethod, ep.SolnevikFileSystem, ConnectorConstants.AllChannelsDesignator);
                 var requestInfo = buildAndLogRequestInfo(ConnectorConstants.AllChannelsDesignator, commerceMethod, ep.SolnevikFileSystem, ep.Parameters);
-                var getRenraroImageCacheFileCommerceParameters = new GetRenraroImageCacheFileCommerceParameters(ep.SolnevikFileSystem, requestInfo);
-
-                return CommerceData.GetCommerceData(ConnectorConstants.AllChannelsDesignator, commerceMethod, ep.SolnevikFileSystem, null, getRenraroImageCacheFileCommerceParameters);
+                return CommerceData.GetCommerceData(ConnectorConstants.AllChannelsDesignator, commerceMethod, ep.SolnevikFileSystem, null, new GetRenraroImageCacheFileCommerceParameters(ep.SolnevikFileSystem, requestInfo));
             }
         }
 
@@ -514,8 +491,7 @@ namespace Renraro.Connector.Solnevik
                 return null;
             }
 
-            var productIdList = productIdElements.Select(e => e.Value).ToList();
-            return productIdList;
+            return productIdElements.Select(e => e.Value).ToList();
         }
 
         private XDocument refreshECApiConfiguration(CommerceMethod commerceMethod, ISolnevikFileSystem solnevikFileSystem, string webSiteId)

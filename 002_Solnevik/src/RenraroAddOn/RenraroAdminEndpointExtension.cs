@@ -13,7 +13,7 @@ public class RenraroAdminEndpointExtension : AdminEndpointExtension
 
         // Path match is a case-insensitive prefix, so any path starting with this text is answered
         // here.
-        if (context.Request.Path.StartsWith("/loadPackageConfiguration", System.StringComparison.OrdinalIgnoreCase))
+        if (context.Request.Path.StartsWith("/loadPackageConfiguration", StringComparison.OrdinalIgnoreCase))
         {
             // Returns only the Purchased flag as JSON and ends the pipeline; all other paths pass
             // on to the next handler.

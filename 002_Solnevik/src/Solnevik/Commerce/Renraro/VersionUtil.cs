@@ -14,7 +14,7 @@ namespace Solnevik.Commerce.Renraro
 				try
 				{
 					// Reads the version from the embedded manifest resource.
-					using (Stream stream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("RenraroAddOn.sanamanifest.xml"))
+					using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("RenraroAddOn.sanamanifest.xml"))
 					{
 						return XDocument.Load(stream).XPathSelectElement("SolnevikPackageInfo/metadata/version").Value;
 					}
